@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class MoveTarget1 : MonoBehaviour
+{
+    void Start()
+    {
+        move_target();
+    }
+
+    /// <summary>
+    /// Each leg moves 22 units at speed 2.5 after a 2 s pause (22 / 2.5 = 8.8 s of travel), then
+    /// calls the other leg.
+    /// </summary>
+    void move_target()
+    {
+        iTween.MoveTo(this.gameObject, iTween.Hash("x", this.gameObject.transform.position.x - 22, "speed", 2.5f, "delay", 2f, "easetype", iTween.EaseType.linear, "oncomplete", "move_back", "oncompletetarget", this.gameObject));
+    }
+
+    void move_back()
+    {
+        iTween.MoveTo(this.gameObject, iTween.Hash("x", this.gameObject.transform.position.x + 22, "speed", 2.5f, "delay", 2f, "easetype", iTween.EaseType.linear, "oncomplete", "move_target", "oncompletetarget", this.gameObject));
+    }
+
+    void OnCollisionStay(Collision other)
+    {
+        // The touching object's root rides along as a child of the platform.
+        other.gameObject.transform.root.parent = this.gameObject.transform;
+    }
+
+    void OnCollisionExit(Collision other)
+    {
+        // Detaches only when exactly one child exists.
+        if (this.gameObject.transform.childCount == 1)
+        {
+            this.gameObject.transform.GetChild(0).parent = null;
+        }
+    }
+}
