@@ -84,31 +84,29 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void Effects_MoveTheirLegsInTheirTimes_SwingBetweenTheirEnds_AndBlink()
+    public void Effects_MoveTheirLegsInTheirTimes_SwingBetweenTheirEnds_AndKeepBlinking()
     {
-        var alphas = new HashSet<float>();
-        float arrowLeast = 1, arrowMost = 0, buttonLeast = 5, buttonMost = -5;
-        for (int frame = 0; frame < 150; frame++)
+        float arrowLeast = 1, arrowMost = 0, buttonLeast = 5, buttonMost = -5, alpha = 1;
+        int hidden = 0;
+        for (int frame = 1; frame <= 500; frame++)
         {
             Do("wait 0.02");
-            alphas.Add(Get<tk2dSprite>("Title").color.a);
             float scale = Object("Arrow").transform.localScale.x, turn = Object("PlayButton").transform.eulerAngles.z;
             (arrowLeast, arrowMost) = (Math.Min(arrowLeast, scale), Math.Max(arrowMost, scale));
             (buttonLeast, buttonMost) = (Math.Min(buttonLeast, turn), Math.Max(buttonMost, turn));
+            if (alpha == 1 && Get<tk2dSprite>("Title").color.a == 0) hidden++;
+            alpha = Get<tk2dSprite>("Title").color.a;
+            if (frame == 150) Assert.Equal(-100, Position("Cloud").x, 2f);
+            if (frame == 150) Assert.Equal(3, Position("Runner").z, 0.1f);
+            if (frame == 250) Assert.Equal(5, Position("Runner").z, 0.1f);
+            if (frame == 300) Assert.Equal(0, Position("Cloud").x, 2f);
         }
-        Assert.Equal(new HashSet<float> { 0, 1 }, alphas);
+        Assert.Equal(0, Position("Runner").z, 0.1f);
         Assert.Equal(0.98f, arrowLeast, 0.001f);
         Assert.Equal(1, arrowMost, 0.001f);
         Assert.Equal(-5, buttonLeast, 0.01f);
         Assert.Equal(5, buttonMost, 0.01f);
-        Assert.Equal(-100, Position("Cloud").x, 2f);
-        Assert.Equal(3, Position("Runner").z, 0.1f);
-        Do("wait 2");
-        Assert.Equal(5, Position("Runner").z, 0.1f);
-        Do("wait 1");
-        Assert.Equal(0, Position("Cloud").x, 2f);
-        Do("wait 4");
-        Assert.Equal(0, Position("Runner").z, 0.1f);
+        Assert.True(hidden > 1);
     }
 
     [Fact]
