@@ -40,7 +40,7 @@ public static class Program
         ads.PSBannerID = "sample-banner";
         ads.PSInterstitialID = "sample-interstitial";
         ads.PSUnityID = "sample-unity";
-        ads.GooglePackage = "com.example.mudrun";
+        ads.GooglePackage = "com.example.game";
         ads.BannerPosition = AMPosition.Bottom;
         ads.GameAccount = AccountName.JalvaNex;
         ads.GameGenre = GameType.Game3D;

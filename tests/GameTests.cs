@@ -76,7 +76,7 @@ public class MenuTests : Play
         Assert.DoesNotContain("Open URL", Output);
         Do("tap MainMenu btnNo", "tap MainMenu btnRate");
         Assert.False(Active("Dialog"));
-        Assert.Equal("Open URL: market://details?id=com.example.mudrun", LastLine);
+        Assert.Equal("Open URL: market://details?id=com.example.game", LastLine);
         Do("tap MainMenu btnYes");
         Assert.True(Engine.HasQuit);
         Do("tap MainMenu btnPlay", "wait 0.02");
@@ -350,7 +350,7 @@ public class AdTests : Play
             Assert.Equal("Open URL: market://search?q=pub:" + page, LastLine);
         }
         TsAdsManager.RateUs();
-        Assert.Equal("Open URL: market://details?id=com.example.mudrun", LastLine);
+        Assert.Equal("Open URL: market://details?id=com.example.game", LastLine);
         Clear();
         Do("set GameManager b_ExitDialogEnable True");
         TsAdsManager.RateUs();
