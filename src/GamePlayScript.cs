@@ -114,12 +114,13 @@ public class GamePlayScript : MonoBehaviour
 
 	/// <summary>
 	/// Waits 0.5 s of scaled time, the length of the panel tweens, before freezing the game with
-	/// timeScale 0.
+	/// timeScale 0, unless a resume has cleared onetime in the meantime.
 	/// </summary>
 	IEnumerator TimeZero()
 	{
 		yield return new WaitForSeconds(0.5f);
-		Time.timeScale = 0;
+		if(onetime)
+			Time.timeScale = 0;
 	}
 
 	void btnMenu()

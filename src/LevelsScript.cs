@@ -46,7 +46,8 @@ public class LevelsScript : MonoBehaviour
     {
         Screen.orientation = ScreenOrientation.LandscapeLeft;
 
-        if (Input.GetKey(KeyCode.Escape))
+        // Escape is ignored once Play has started loading the level.
+        if (Input.GetKey(KeyCode.Escape) && !isOk)
             btnBack();
 
         if (isOk)

@@ -23,8 +23,10 @@ public class MoveTarget1 : MonoBehaviour
 
     void OnCollisionStay(Collision other)
     {
-        // The touching object's root rides along as a child of the platform.
-        other.gameObject.transform.root.parent = this.gameObject.transform;
+        // The touching object's root rides along as a child of the platform, unless it already
+        // shares the platform's root, as a rider does once parented.
+        if (other.gameObject.transform.root != this.gameObject.transform.root)
+            other.gameObject.transform.root.parent = this.gameObject.transform;
     }
 
     void OnCollisionExit(Collision other)

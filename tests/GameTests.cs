@@ -169,7 +169,7 @@ public class LevelTests : Play
     }
 
     [Fact]
-    public void Pause_ShowsItsPopup_StopsTheTimer_FreezesTimeAfterHalfASecond_AndResumeRunsItAgain()
+    public void Pause_ShowsItsPopup_StopsTheTimer_FreezesTimeAfterHalfASecond_AndResumeRunsItAgain_EvenBeforeThat()
     {
         StartLevel(1);
         Do("wait 1.1", "tap GamePlay btnPause", "wait 0.4");
@@ -181,6 +181,8 @@ public class LevelTests : Play
         Do("tap GamePlay btnResume", "wait 1.5");
         Assert.False(Active("PausePopup"));
         Assert.Equal("01:07", Text("Timer"));
+        Do("tap GamePlay btnPause", "wait 0.2", "tap GamePlay btnResume", "wait 1");
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
