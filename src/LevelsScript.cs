@@ -16,7 +16,7 @@ public class LevelsScript : MonoBehaviour
 
     bool btnPress;
 
-    bool isOk;
+    bool isLoading;
 
     int play_level;
     
@@ -35,7 +35,7 @@ public class LevelsScript : MonoBehaviour
            PlayerPrefs.SetInt("Level", 1); 
         }
 
-        PlayerPrefs.SetInt("levelConditions", 1);;
+        PlayerPrefs.SetInt("levelConditions", 1);
 
         // Unlocks the first "Level" entries; locks must hold at least that many elements.
         for (int i = 0; i < PlayerPrefs.GetInt("Level"); i++)
@@ -47,10 +47,10 @@ public class LevelsScript : MonoBehaviour
         Screen.orientation = ScreenOrientation.LandscapeLeft;
 
         // Escape is ignored once Play has started loading the level.
-        if (Input.GetKey(KeyCode.Escape) && !isOk)
+        if (Input.GetKey(KeyCode.Escape) && !isLoading)
             btnBack();
 
-        if (isOk)
+        if (isLoading)
         {
             // Once loading is done the bar is drawn at full width, whatever progress last
             // reported.
@@ -96,7 +96,7 @@ public class LevelsScript : MonoBehaviour
 
             bar = Application.LoadLevelAsync("2_GamePlay");
 
-            isOk = true;
+            isLoading = true;
         }
     }
 
