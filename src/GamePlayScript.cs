@@ -27,7 +27,7 @@ public class GamePlayScript : MonoBehaviour
 	{
 		// Runs in Awake so Count and the level placement are set before Start and the first
 		// Update. If levelConditions is outside 1 to 12, nothing is placed and Count stays 10.
-		intialize();
+		initialize();
 	}
 
 	// Use this for initialization
@@ -95,7 +95,7 @@ public class GamePlayScript : MonoBehaviour
 
 	void btnNextLevel()
 	{
-		// Reloading the same scene makes intialize read the new level number in Awake.
+		// Reloading the same scene makes initialize read the new level number in Awake.
 		int count=PlayerPrefs.GetInt("levelConditions")+1;
 		PlayerPrefs.SetInt("levelConditions",count);
 		Application.LoadLevel(Application.loadedLevel);
@@ -227,7 +227,7 @@ public class GamePlayScript : MonoBehaviour
 		TsAdsManager.ShowChartboost();
 	}
 
-	void intialize()
+	void initialize()
 	{
 	  if(PlayerPrefs.GetInt("levelConditions")==1)
 	  {
