@@ -183,21 +183,15 @@ public class TsAdsManager : MonoBehaviour
 
     public void InitializeUnityAds()
     {
-        string ID = null;
-        ID = AndroidUnityIDLoc;
-
         // Unity Ads is initialised only on platforms it reports as supported.
         if (Advertisement.isSupported)
         {
-            Advertisement.Initialize(ID);
+            Advertisement.Initialize(AndroidUnityIDLoc);
         }        
     }
 
     public static void ShowUnityAd()
     {
-        string ID = null;       
-        ID = AndroidUnityIDLoc;
-        
         // Falls back to the AdMob interstitial when no Unity ad is ready.
         if (Advertisement.IsReady())
         {
