@@ -164,7 +164,7 @@ public class GamePlayScript : MonoBehaviour
 		iTween.MoveTo(GameObject.Find ("Pause"),iTween.Hash("y",4f,"time",0.5f,"islocal",true,"easetype",iTween.EaseType.linear));
 	}
 
-	void moveDeliveryPoint(string name,Vector3 pos,Vector3 rot)
+	void placeObject(string name,Vector3 pos,Vector3 rot)
 	{
 		// Position is set in local space but rotation in world space.
 		GameObject.Find(name).transform.localPosition=pos;
@@ -232,8 +232,8 @@ public class GamePlayScript : MonoBehaviour
 	  if(PlayerPrefs.GetInt("levelConditions")==1)
 	  {
 		  Count=70;
-		  moveDeliveryPoint("Superhero",new Vector3(255,-28.6f,142.3f),new Vector3(0,90,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(311.94f,-28.56f,113.71f),new Vector3(0,60,0));
+		  placeObject("Superhero",new Vector3(255,-28.6f,142.3f),new Vector3(0,90,0));
+		  placeObject("Completion_Point",new Vector3(311.94f,-28.56f,113.71f),new Vector3(0,60,0));
 		LPlay[0].SetActive(true);
 
 	  }
@@ -241,88 +241,88 @@ public class GamePlayScript : MonoBehaviour
 	  if(PlayerPrefs.GetInt("levelConditions")==2)
 	  {
 		  Count=90;
-		  moveDeliveryPoint("Superhero",new Vector3(255,-28.6f,142.3f),new Vector3(0,90,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(322.93f,-24.37f,94.08f),new Vector3(0,59.6f,0));
+		  placeObject("Superhero",new Vector3(255,-28.6f,142.3f),new Vector3(0,90,0));
+		  placeObject("Completion_Point",new Vector3(322.93f,-24.37f,94.08f),new Vector3(0,59.6f,0));
 		LPlay[1].SetActive(true);
 	  }
 		else
 	    if(PlayerPrefs.GetInt("levelConditions")==3)
 	  {
 		  Count=120;
-		moveDeliveryPoint("Superhero",new Vector3(252.73f,-28.6f,141.85f),new Vector3(0,90,0));
-		moveDeliveryPoint("Completion_Point",new Vector3(395.73f,-21.87f,89.62f),new Vector3(0,7.7f,0));
+		placeObject("Superhero",new Vector3(252.73f,-28.6f,141.85f),new Vector3(0,90,0));
+		placeObject("Completion_Point",new Vector3(395.73f,-21.87f,89.62f),new Vector3(0,7.7f,0));
 		LPlay[2].SetActive(true);
 	  }
 		else
 	  if(PlayerPrefs.GetInt("levelConditions")==4)
 	  {
 		  Count=120;
-		  moveDeliveryPoint("Superhero",new Vector3(252.73f,-28.6f,141.85f),new Vector3(0,90,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(428.1f,-23.4f,89.07f),new Vector3(0,0,0));
+		  placeObject("Superhero",new Vector3(252.73f,-28.6f,141.85f),new Vector3(0,90,0));
+		  placeObject("Completion_Point",new Vector3(428.1f,-23.4f,89.07f),new Vector3(0,0,0));
 		LPlay[3].SetActive(true);
 	  }
 		else
 	  if(PlayerPrefs.GetInt("levelConditions")==5)
 	  {
 		  Count=95;
-		  moveDeliveryPoint("Superhero",new Vector3(258.42f,-27.45f,137.09f),new Vector3(0,0,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(331f,-20.72f,185),new Vector3(0,0,0));
+		  placeObject("Superhero",new Vector3(258.42f,-27.45f,137.09f),new Vector3(0,0,0));
+		  placeObject("Completion_Point",new Vector3(331f,-20.72f,185),new Vector3(0,0,0));
 		LPlay[4].SetActive(true);
 	  }
 		else
 	  if(PlayerPrefs.GetInt("levelConditions")==6)
 	  {
 		  Count=170;
-		  moveDeliveryPoint("Superhero",new Vector3(315.9f,4.892f,246.1f),new Vector3(0,0,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(290,-0.83f,292.3f),new Vector3(0,90,0));
+		  placeObject("Superhero",new Vector3(315.9f,4.892f,246.1f),new Vector3(0,0,0));
+		  placeObject("Completion_Point",new Vector3(290,-0.83f,292.3f),new Vector3(0,90,0));
 		LPlay[5].SetActive(true);
 	  }
 		else
 	  if(PlayerPrefs.GetInt("levelConditions")==7)
 	  {
 		  Count=200;
-		  moveDeliveryPoint("Superhero",new Vector3(315.9f,4.892f,246.1f),new Vector3(0,0,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(270.73f,-0.83f,313.77f),new Vector3(0,90,0));
+		  placeObject("Superhero",new Vector3(315.9f,4.892f,246.1f),new Vector3(0,0,0));
+		  placeObject("Completion_Point",new Vector3(270.73f,-0.83f,313.77f),new Vector3(0,90,0));
 		LPlay[6].SetActive(true);
 	  }
 		else
       if(PlayerPrefs.GetInt("levelConditions")==8)
 	  {
 		  Count=140;
-		  moveDeliveryPoint("Superhero",new Vector3(418.2f,0.778f,462.98f),new Vector3(0,270,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(287.3f,1.23f,464.81f),new Vector3(0,-1.1f,0));
+		  placeObject("Superhero",new Vector3(418.2f,0.778f,462.98f),new Vector3(0,270,0));
+		  placeObject("Completion_Point",new Vector3(287.3f,1.23f,464.81f),new Vector3(0,-1.1f,0));
 		LPlay[7].SetActive(true);
 	  }
 		else
       if(PlayerPrefs.GetInt("levelConditions")==9)
 	  {
 		  Count=190;
-		  moveDeliveryPoint("Superhero",new Vector3(342.52f,-1.3f,256.65f),new Vector3(0,300,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(296.8f,0.9f,267.82f),new Vector3(0,0,0));
+		  placeObject("Superhero",new Vector3(342.52f,-1.3f,256.65f),new Vector3(0,300,0));
+		  placeObject("Completion_Point",new Vector3(296.8f,0.9f,267.82f),new Vector3(0,0,0));
 		LPlay[8].SetActive(true);
 	  }
 		else
       if(PlayerPrefs.GetInt("levelConditions")==10)
 	  {
 		  Count=205;
-		  moveDeliveryPoint("Superhero",new Vector3(418.2f,0.778f,462.98f),new Vector3(0,270,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(182,1.23f,456.41f),new Vector3(0,0,0));
+		  placeObject("Superhero",new Vector3(418.2f,0.778f,462.98f),new Vector3(0,270,0));
+		  placeObject("Completion_Point",new Vector3(182,1.23f,456.41f),new Vector3(0,0,0));
 		LPlay[9].SetActive(true);
 	  }
 		else
       if(PlayerPrefs.GetInt("levelConditions")==11)
 	  {
 		  Count=105;
-		  moveDeliveryPoint("Superhero",new Vector3(407.82f,-7.15f,259.63f),new Vector3(0,90,0));
-		  moveDeliveryPoint("Completion_Point",new Vector3(450.42f,-20.43f,316.01f),new Vector3(0,75,0));
+		  placeObject("Superhero",new Vector3(407.82f,-7.15f,259.63f),new Vector3(0,90,0));
+		  placeObject("Completion_Point",new Vector3(450.42f,-20.43f,316.01f),new Vector3(0,75,0));
 		LPlay[10].SetActive(true);
 	  }
 		else
       if(PlayerPrefs.GetInt("levelConditions")==12)
 	  {
 		  Count=160;
-		moveDeliveryPoint("Superhero",new Vector3(432.7f,3.38f,463.56f),new Vector3(0,270,0));
-		moveDeliveryPoint("Completion_Point",new Vector3(192.55f,5.82f,463.87f),new Vector3(0,0,0));
+		placeObject("Superhero",new Vector3(432.7f,3.38f,463.56f),new Vector3(0,270,0));
+		placeObject("Completion_Point",new Vector3(192.55f,5.82f,463.87f),new Vector3(0,0,0));
 		LPlay[11].SetActive(true);
 	  }
 	}
